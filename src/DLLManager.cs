@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Security.Cryptography;
 
 namespace AlleTor
 { 
@@ -44,7 +43,6 @@ namespace AlleTor
         private static Assembly LoadEmbededDLL(string resourceName)
         {
             Assembly thisAssembly = Assembly.GetExecutingAssembly();
-            var res = thisAssembly.GetManifestResourceNames();
 
             using (Stream input = thisAssembly.GetManifestResourceStream(resourceName))
             {                
